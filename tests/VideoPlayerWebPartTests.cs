@@ -14,6 +14,10 @@ namespace CodePlex.WebParts.Tests
 		private const string rootUrl = "http://sp.test";
 		private const string webUrl = "http://sp.test/sites/media";
 
+		private class SubclassedPlayer : VideoPlayerWebPart
+		{
+		}
+
 		private static SPWeb useWeb()
 		{
 			SPWeb web = new SPWeb { Url = webUrl };
@@ -46,6 +50,46 @@ namespace CodePlex.WebParts.Tests
 			Assert.Contains(@"<div id=""divxamlHost0"" style='width:640px; height: 400px;'></div>", page);
 			Assert.Contains(@"var playlistString_0 = 'this._playlist=['+'{""mediaSource"":""http://media.test/a\\u0020b.wmv"",'+ '""placeholderSource"":"""",'+ '""chapters"":'+'['+']}'+',' +'{""mediaSource"":""http://media.test/it\\u0027s.wmv"",'+ '""placeholderSource"":"""",'+ '""chapters"":'+'['+']}'+'];';", page);
 			Assert.Contains("var source_0 = '" + rootUrl + "/_layouts/CodePlex/VideoPlayerWebPart/VideoPlayer.xaml';", page);
+			Assert.Contains("var player_0 = new StartPlayer_0();", page);
+		}
+
+		[Fact]
+		public void SettingsChooseTheLibraryAndTheSize()
+		{
+			SPWeb web = useWeb();
+			addLibrary(web, "Video", "http://media.test/video.wmv");
+			addLibrary(web, "Clips", "http://media.test/clip.wmv");
+
+			string page = new PartPage(new VideoPlayerWebPart { ID = "Player", LibraryName = "Clips", PlayerWidth = 320, PlayerHeight = 240 }).Run();
+
+			Assert.Contains(@"<div id=""divxamlHost0"" style='width:320px; height: 240px;'></div>", page);
+			Assert.Equal(new[] { "http://media.test/clip.wmv" }, matches(page, @"""mediaSource"":""([^""]*)"""));
+		}
+
+		[Fact]
+		public void NumbersOnlyThePartsOfExactlyThisType()
+		{
+			addLibrary(useWeb(), "Video");
+
+			string page = new PartPage(new VideoPlayerWebPart { ID = "First" }, new SubclassedPlayer { ID = "Subclassed" }, new VideoPlayerWebPart { ID = "Second" }).Run();
+
+			string[] divs = matches(page, @"id=""divxamlHost(\d+)""");
+			string[] players = matches(page, @"new StartPlayer_(\d+)\(\)");
+			Assert.Equal(new[] { "0", "1" }, new[] { divs.First(), divs.Last() });
+			Assert.Equal(new[] { "0", "1" }, new[] { players.First(), players.Last() });
+		}
+
+		[Theory]
+		[InlineData("Missing", "'];'")]
+		[InlineData("Video", "")]
+		public void WritesThePlayerWithoutEntriesWhenTheLibraryIsMissingOrEmpty(string libraryName, string playlist)
+		{
+			addLibrary(useWeb(), "Video");
+
+			string page = new PartPage(new VideoPlayerWebPart { ID = "Player", LibraryName = libraryName }).Run();
+
+			Assert.Contains(@"<div id=""divxamlHost0"" style='width:640px; height: 400px;'></div>", page);
+			Assert.Contains("var playlistString_0 = " + playlist + ";" + System.Environment.NewLine, page);
 			Assert.Contains("var player_0 = new StartPlayer_0();", page);
 		}
 	}
