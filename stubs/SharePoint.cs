@@ -107,10 +107,7 @@ namespace Microsoft.SharePoint.WebPartPages
 	{
 		public SPWebCategoryNameAttribute(string categoryName)
 		{
-			CategoryName = categoryName;
 		}
-
-		public string CategoryName { get; }
 	}
 }
 

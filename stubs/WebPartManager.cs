@@ -1,7 +1,6 @@
 // Stand-in for the piece of ASP.NET's Web Parts that Mono's System.Web lacks: the page's
 // WebPartManager and WebPart.WebPartManager.
 using System.Collections.Generic;
-using System.Web.UI;
 
 namespace System.Web.UI.WebControls.WebParts
 {
