@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -56,12 +57,20 @@ namespace CodePlex.WebParts.Example
 		public static void Main(string[] args)
 		{
 			SPWeb web = new SPWeb { Url = args[0] };
-			SPListItemCollection items = web.Lists.Add("Video").Items;
-			for (int i = 1; i < args.Length; i++)
-				items.Add()["ows_EncodedAbsUrl"] = args[i];
+			AddLibrary(web, "Video", args.Skip(1).ToArray());
 			SPContext.Current = new SPContext { Web = web, Site = new SPSite { RootWeb = web } };
 
 			Console.Write(new PartPage(new VideoPlayerWebPart { ID = "VideoPlayer" }).Run());
+		}
+
+		/// <summary>
+		/// Adds a document library to the web with an item for each media URL.
+		/// </summary>
+		public static void AddLibrary(SPWeb web, string title, params string[] urls)
+		{
+			SPListItemCollection items = web.Lists.Add(title).Items;
+			foreach (string url in urls)
+				items.Add()["ows_EncodedAbsUrl"] = url;
 		}
 	}
 }

@@ -25,13 +25,6 @@ namespace CodePlex.WebParts.Tests
 			return web;
 		}
 
-		private static void addLibrary(SPWeb web, string title, params string[] urls)
-		{
-			SPListItemCollection items = web.Lists.Add(title).Items;
-			foreach (string url in urls)
-				items.Add()["ows_EncodedAbsUrl"] = url;
-		}
-
 		private static string[] matches(string page, string pattern)
 		{
 			return Regex.Matches(page, pattern).Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
@@ -40,7 +33,7 @@ namespace CodePlex.WebParts.Tests
 		[Fact]
 		public void ShowsThePlayerOfTheVideoLibrary()
 		{
-			addLibrary(useWeb(), "Video", "http://media.test/a b.wmv", "http://media.test/it's.wmv");
+			Program.AddLibrary(useWeb(), "Video", "http://media.test/a b.wmv", "http://media.test/it's.wmv");
 
 			string page = new PartPage(new VideoPlayerWebPart { ID = "Player" }).Run();
 
@@ -57,8 +50,8 @@ namespace CodePlex.WebParts.Tests
 		public void SettingsChooseTheLibraryAndTheSize()
 		{
 			SPWeb web = useWeb();
-			addLibrary(web, "Video", "http://media.test/video.wmv");
-			addLibrary(web, "Clips", "http://media.test/clip.wmv");
+			Program.AddLibrary(web, "Video", "http://media.test/video.wmv");
+			Program.AddLibrary(web, "Clips", "http://media.test/clip.wmv");
 
 			string page = new PartPage(new VideoPlayerWebPart { ID = "Player", LibraryName = "Clips", PlayerWidth = 320, PlayerHeight = 240 }).Run();
 
@@ -69,7 +62,7 @@ namespace CodePlex.WebParts.Tests
 		[Fact]
 		public void NumbersOnlyThePartsOfExactlyThisType()
 		{
-			addLibrary(useWeb(), "Video");
+			Program.AddLibrary(useWeb(), "Video");
 
 			string page = new PartPage(new VideoPlayerWebPart { ID = "First" }, new SubclassedPlayer { ID = "Subclassed" }, new VideoPlayerWebPart { ID = "Second" }).Run();
 
@@ -84,7 +77,7 @@ namespace CodePlex.WebParts.Tests
 		[InlineData("Video", "")]
 		public void WritesThePlayerWithoutEntriesWhenTheLibraryIsMissingOrEmpty(string libraryName, string playlist)
 		{
-			addLibrary(useWeb(), "Video");
+			Program.AddLibrary(useWeb(), "Video");
 
 			string page = new PartPage(new VideoPlayerWebPart { ID = "Player", LibraryName = libraryName }).Run();
 
