@@ -190,7 +190,7 @@ namespace CodePlex.WebParts
             try
             {
                 if (web.Lists[libraryName].Items.Count == 0)
-                    return string.Empty;
+                    return "'this._playlist=['+'];'";
 
                 // Builds a script expression whose value is code text. For two items it yields
                 // 'this._playlist=['+'{…}'+',' +'{…}'+'];'.
@@ -213,7 +213,7 @@ namespace CodePlex.WebParts
             }
             catch
             {
-                vidJs = string.Empty;
+                vidJs = "'this._playlist=['+";
             }
 
             vidJs += "'];'";

@@ -73,16 +73,16 @@ namespace CodePlex.WebParts.Tests
 		}
 
 		[Theory]
-		[InlineData("Missing", "'];'")]
-		[InlineData("Video", "")]
-		public void WritesThePlayerWithoutEntriesWhenTheLibraryIsMissingOrEmpty(string libraryName, string playlist)
+		[InlineData("Missing")]
+		[InlineData("Video")]
+		public void WritesThePlayerWithoutEntriesWhenTheLibraryIsMissingOrEmpty(string libraryName)
 		{
 			Program.AddLibrary(useWeb(), "Video");
 
 			string page = new PartPage(new VideoPlayerWebPart { ID = "Player", LibraryName = libraryName }).Run();
 
 			Assert.Contains(@"<div id=""divxamlHost0"" style='width:640px; height: 400px;'></div>", page);
-			Assert.Contains("var playlistString_0 = " + playlist + ";" + System.Environment.NewLine, page);
+			Assert.Contains("var playlistString_0 = 'this._playlist=['+'];';" + System.Environment.NewLine, page);
 			Assert.Contains("var player_0 = new StartPlayer_0();", page);
 		}
 	}
